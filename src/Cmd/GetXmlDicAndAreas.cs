@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using Zenvavan.Operation;
+using Zenvavan.Operation.Utility;
+using Zenvavan.Service;
+using Zenvavan.TalvaVel.Tools.Model;
+using Autodesk.Revit.DB;
+using System.Xml;
+
+namespace Zenvavan.TalvaVel.Tools.Import.Cmd
+{
+    public class GetXmlDicAndAreas : IOperation<Dictionary<String, Area>>
+    {
+        #region Field
+        private readonly Document doc;
+        private readonly IOperator pool;
+        private readonly Dictionary<Element, Area> areas;
+        #endregion
+        #region ctor
+        public GetXmlDicAndAreas(Document doc, IOperator pool, Dictionary<Element, Area> areas)
+        {
+            this.doc = doc;
+            this.pool = pool;
+            this.areas = areas;
+        }
+        #endregion
+        #region interface
+        /// <summary>
+        /// Builds a map keyed by each area's stored XML, extended with name, number and id, to the
+        /// copied area.
+        /// </summary>
+        public Status Set(out Dictionary<string, Area> param)
+        {
+            Dictionary<String, Area> values = new Dictionary<String, Area>();
+           
+            foreach (KeyValuePair<Element, Area> kvp in areas)
+            {
+                String xml;
+                pool.RunOperation(new GetEntityDataFromElement(doc, kvp.Key), out xml);
+                if (!String.IsNullOrEmpty(xml))
+                {
+                    XmlDocument xdoc = new XmlDocument();
+                    xdoc.LoadXml(xml);
+                    XmlNode xnode = xdoc.CreateNode(XmlNodeType.Element, "AreaName", null);
+                    // Appending name, number and id makes the key differ per area even when two
+                    // areas hold the same stored XML.
+                    xnode.InnerText = kvp.Key.get_Parameter(BuiltInParameter.ROOM_NAME).AsString();
+                    xdoc.DocumentElement.AppendChild(xnode);
+
+                    XmlNode xnodename = xdoc.CreateNode(XmlNodeType.Element, "AreaNumber", null);
+                    xnodename.InnerText = kvp.Key.get_Parameter(BuiltInParameter.ROOM_NUMBER).AsString();                    
+                    xdoc.DocumentElement.AppendChild(xnodename);
+
+                    XmlNode xnodeid = xdoc.CreateNode(XmlNodeType.Element, "AreaId", null);
+                    xnodeid.InnerText = kvp.Key.Id.IntegerValue.ToString();
+                    xdoc.DocumentElement.AppendChild(xnodeid);
+
+                    values.Add(xdoc.OuterXml, kvp.Value);
+                }
+                else
+                {
+                    // Areas without stored data all share the empty-string key, so a second such
+                    // area makes Add throw.
+                    values.Add(xml == null? string.Empty : xml, kvp.Value);
+                }
+            }
+            param = values;
+            
+            return Status.Run();
+        }
+        #endregion
+    }
+}
