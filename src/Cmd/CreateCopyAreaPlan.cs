@@ -7,7 +7,6 @@ using Zenvavan.Operation.Utility;
 using Zenvavan.Service;
 
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Architecture;
 
 namespace Zenvavan.TalvaVel.Tools.Import.Cmd
 {

@@ -8,7 +8,7 @@ using Autodesk.Revit.DB;
 
 namespace Zenvavan.TalvaVel.Tools.Import.Cmd
 {
-    public class CreateCopyAreas : IOperation<Dictionary<Element, Area>>
+    public class CreateCopyAreas : IOperation<Dictionary<Element, Autodesk.Revit.DB.Area>>
     {
         #region Field
         private readonly Document doc;
@@ -28,7 +28,7 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         /// Copies the scheme lines and areas of the source plan into the target plan and maps each
         /// source area to its copy. Returns a null map when the source plan has no boundary lines.
         /// </summary>
-        public Status Set(out Dictionary<Element, Area> param)
+        public Status Set(out Dictionary<Element, Autodesk.Revit.DB.Area> param)
         {
             param = null;
             IList<Element> areas = new FilteredElementCollector(doc, plan.Id)
@@ -47,13 +47,13 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                 {
                     doc.Create.NewAreaBoundaryLine(aacPlan.SketchPlane, curve.GeometryCurve, aacPlan);
                 }
-                Dictionary<Element, Area> values = new Dictionary<Element, Area>();
+                Dictionary<Element, Autodesk.Revit.DB.Area> values = new Dictionary<Element, Autodesk.Revit.DB.Area>();
                 foreach (Element area in areas)
                 {
                     LocationPoint lp = area.Location as LocationPoint;
                     // An area placed at the source area's location point picks up the same bounded
                     // region in the target plan.
-                    Area aacArea = doc.Create.NewArea(aacPlan, new UV(lp.Point.X, lp.Point.Y));
+                    Autodesk.Revit.DB.Area aacArea = doc.Create.NewArea(aacPlan, new UV(lp.Point.X, lp.Point.Y));
                     AreaTag tag = doc.Create.NewAreaTag(aacPlan, aacArea, new UV(lp.Point.X, lp.Point.Y));
                     tag.HasLeader = false;
                     // Throws on a duplicate key, but the collector returns each area only once.

@@ -9,15 +9,15 @@ using System.Xml;
 
 namespace Zenvavan.TalvaVel.Tools.Import.Cmd
 {
-    public class GetXmlDicAndAreas : IOperation<Dictionary<String, Area>>
+    public class GetXmlDicAndAreas : IOperation<Dictionary<String, Autodesk.Revit.DB.Area>>
     {
         #region Field
         private readonly Document doc;
         private readonly IOperator pool;
-        private readonly Dictionary<Element, Area> areas;
+        private readonly Dictionary<Element, Autodesk.Revit.DB.Area> areas;
         #endregion
         #region ctor
-        public GetXmlDicAndAreas(Document doc, IOperator pool, Dictionary<Element, Area> areas)
+        public GetXmlDicAndAreas(Document doc, IOperator pool, Dictionary<Element, Autodesk.Revit.DB.Area> areas)
         {
             this.doc = doc;
             this.pool = pool;
@@ -29,11 +29,11 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         /// Builds a map keyed by each area's stored XML, extended with name, number and id, to the
         /// copied area.
         /// </summary>
-        public Status Set(out Dictionary<string, Area> param)
+        public Status Set(out Dictionary<string, Autodesk.Revit.DB.Area> param)
         {
-            Dictionary<String, Area> values = new Dictionary<String, Area>();
+            Dictionary<String, Autodesk.Revit.DB.Area> values = new Dictionary<String, Autodesk.Revit.DB.Area>();
            
-            foreach (KeyValuePair<Element, Area> kvp in areas)
+            foreach (KeyValuePair<Element, Autodesk.Revit.DB.Area> kvp in areas)
             {
                 String xml;
                 pool.RunOperation(new GetEntityDataFromElement(doc, kvp.Key), out xml);

@@ -1,0 +1,7 @@
+namespace Zenvavan.TalvaVel.Tools.Cmd
+{
+    public interface ICommand
+    {
+        void Execute();
+    }
+}

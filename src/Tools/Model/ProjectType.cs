@@ -1,0 +1,10 @@
+namespace Zenvavan.TalvaVel.Tools.Model
+{
+    public enum ProjectType
+    {
+        Undefined,
+        Residential,
+        Industral,
+        Project,
+    }
+}
