@@ -19,8 +19,8 @@ namespace Zenvavan.TalvaVel.Tools.Cmd
         }
 
         /// <summary>
-        /// The data stored on the plan. When none is stored, the plan's current values of this
-        /// product's parameters that it carries.
+        /// The data stored on the plan, under the schema of the project's data. When none is
+        /// stored, the plan's current values of this product's parameters that it carries.
         /// </summary>
         public Status Set(out DataView param)
         {
