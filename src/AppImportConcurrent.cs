@@ -99,7 +99,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                             foreach (Guid guidSchema in e.GetEntitySchemaGuids())
                             {
                                 Schema schema = Schema.Lookup(guidSchema);
-                                if (schema.IsValidObject == true && e.GetEntity(schema).IsValidObject == true && schema.GetField("TCAD_REV_AArea").IsValidObject == true)
+                                if (schema.IsValidObject == true && e.GetEntity(schema).IsValidObject == true && schema.GetField("TCAD_REV_AArea")?.IsValidObject == true)
                                     return true;
                             }
                             return false;
@@ -427,7 +427,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                     // imported source plan. Sheets without viewports, or with any
                                     // other view, are left alone.
                                     IEnumerable<ViewSheet> sheetAll = new FilteredElementCollector(docs.Doc).
-                                        OfClass(typeof(ViewSheet)).Cast<ViewSheet>();
+                                        OfClass(typeof(ViewSheet)).Cast<ViewSheet>().ToList();
 
 
                                     var concurentPlanIds = proectionViewPlan.Keys.Select(e => e.Id);
@@ -480,7 +480,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                           // Names are joined with ", " and the trailing separator
                                           // is cut before they are inserted into the message.
                                           MessageBox.Show(string.Format("Project Information informs: " +
-                                              MyAppResource.parameterValueNotPossible, textMess.Substring(0, textMess.Length - 2), MyAppResource.attention));
+                                              MyAppResource.parameterValueNotPossible, textMess.Substring(0, textMess.Length - 2)), MyAppResource.attention);
                                       }
 
                                       if (listPlaneError.Count > 0)
@@ -488,7 +488,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                           string textMess2 = string.Empty;
                                           listPlaneError.ForEach(e => textMess2 += e + ", ");
                                           MessageBox.Show(string.Format("Area Plan informs: " +
-                                              MyAppResource.parameterValueNotPossible, textMess2.Substring(0, textMess2.Length - 2), MyAppResource.attention));
+                                              MyAppResource.parameterValueNotPossible, textMess2.Substring(0, textMess2.Length - 2)), MyAppResource.attention);
                                       }
                                   });
 

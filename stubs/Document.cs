@@ -133,6 +133,8 @@ namespace Autodesk.Revit.Creation
 
         public CurveElement NewAreaBoundaryLine(SketchPlane sketchPlane, Curve geometryCurve, ViewPlan areaView)
         {
+            if (sketchPlane == null)
+                throw new System.ArgumentNullException(nameof(sketchPlane));
             return new CurveElement(document, areaView.Id, geometryCurve);
         }
 

@@ -132,6 +132,11 @@ namespace Autodesk.Revit.DB
         internal SketchPlane(Document document, ElementId ownerViewId) : base(document, ownerViewId)
         {
         }
+
+        public static SketchPlane Create(Document document, ElementId levelId)
+        {
+            return new SketchPlane(document, null);
+        }
     }
 
     public class SpatialElement : Element
@@ -190,7 +195,8 @@ namespace Autodesk.Revit.DB
         public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
         public Level GenLevel { get; protected set; }
         public XYZ Origin { get; protected set; } = XYZ.Zero;
-        public SketchPlane SketchPlane { get; protected set; }
+        /// <summary>A new view has none until one is set.</summary>
+        public SketchPlane SketchPlane { get; set; }
     }
 
     public class ViewPlan : View
@@ -201,7 +207,6 @@ namespace Autodesk.Revit.DB
             GenLevel = level;
             Name = level.Name;
             Origin = new XYZ(0, 0, level.Elevation);
-            SketchPlane = new SketchPlane(document, Id);
         }
 
         public AreaScheme AreaScheme { get; }

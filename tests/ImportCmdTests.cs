@@ -161,6 +161,7 @@ namespace Zenvavan.Tests
             ViewPlan plan = Plan(doc, gross, "L1");
             ViewPlan aacPlan = Plan(doc, gross, "L1 AAC");
             ViewPlan empty = Plan(doc, gross, "L2");
+            plan.SketchPlane = SketchPlane.Create(doc, plan.GenLevel.Id);
             for (int i = 0; i < 4; i++)
                 doc.Create.NewAreaBoundaryLine(plan.SketchPlane, Line.CreateBound(XYZ.Zero, new XYZ(i, 1, 0)), plan);
             Area first = doc.Create.NewArea(plan, new UV(1, 2));
@@ -194,20 +195,23 @@ namespace Zenvavan.Tests
             {
                 "<Area><UsageType><Code>2</Code><Name>Other</Name></UsageType><UsageTypePrev><Code>77</Code><Name>Lab</Name></UsageTypePrev><Height>3.00</Height><Height1>4.5</Height1><Heter>legal</Heter><Apartment>5</Apartment><AreaNumber>12</AreaNumber></Area>",
                 "<Area><UsageType><Code>77</Code><Name>Lab</Name></UsageType><AreaNumber>12a</AreaNumber></Area>",
+                null,
+                null,
             })
             {
                 Area source = doc.Create.NewArea(plan, new UV(0, 0));
-                SetOtherData(source, xml);
+                if (xml != null)
+                    SetOtherData(source, xml);
                 areas.Add(source, doc.Create.NewArea(aacPlan, new UV(0, 0)));
             }
-            Area first = areas.Values.First(), second = areas.Values.Last();
+            Area first = areas.Values.First(), second = areas.Values.ElementAt(1);
             ListOfParameters list = ListOfParameters.Get;
             string Text(Area area, Parameter definition) => area.get_Parameter(definition.Guid)?.AsString();
 
             pool.RunOperation(new GetXmlDicAndAreas(doc, pool, areas), out Dictionary<string, Area> byXml)
                 .RunOperation(new GetAreaParamSet(doc, byXml, project), out Dictionary<Element, IEnumerable<Parameter>> written);
 
-            Assert.Equal(areas.Values, written.Keys);
+            Assert.Equal(new[] { first, second }, written.Keys);
             Assert.Equal("2", Text(first, list.RoomCodeRenewed));
             Assert.Equal(type == ProjectType.Residential ? "Balcony" : "Office", Text(first, list.RoomCategoryRenewed));
             Assert.Equal("77", Text(first, list.RoomCodeBefore));

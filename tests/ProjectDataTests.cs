@@ -64,6 +64,7 @@ namespace Zenvavan.Tests
         {
             ViewPlan aacPlan = Plan(doc, Scheme(doc, "AAC"), "L1");
             ViewPlan grossPlan = Plan(doc, Scheme(doc, "Gross Building"), "L1");
+            Area aacArea = doc.Create.NewArea(aacPlan, new UV(0, 0));
             var data = new DataArea
             {
                 ProjectType = ProjectType.Residential,
@@ -84,7 +85,7 @@ namespace Zenvavan.Tests
             Assert.Equal(new[] { 9, 10 }, stored.TypicalFloors.Single().TypicalIds);
             Assert.Equal(new[] { aacPlan, grossPlan }, plans);
             Assert.Null(doc.GetElement(aacPlan.Id));
-            Assert.Null(doc.GetElement(aacPlan.SketchPlane.Id));
+            Assert.Null(doc.GetElement(aacArea.Id));
             Assert.Same(grossPlan, doc.GetElement(grossPlan.Id));
             Assert.Equal(ProjectType.Undefined, deleted.ProjectType);
         }

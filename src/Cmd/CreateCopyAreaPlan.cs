@@ -59,9 +59,8 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                 name = name + "_copy_" + i;
                 while (namesAllAreaPlans.FirstOrDefault(e => e == name) != null)
                 {                    
-                    // Replace swaps every occurrence of the suffix, including one already in the
-                    // base name.
-                    name = name.Replace("_copy_" + i, "_copy_" + (i + 1));
+                    // The suffix is added to the default name again, which may already hold one.
+                    name = aacPlan.Name + "_copy_" + (i + 1);
                     i++;
                 }
                 aacPlan.Name = name;

@@ -42,7 +42,9 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
             if (curves.Count() > 0)
             {
                 // Boundary lines are drawn before areas are placed, so each new area fills a
-                // closed region at its point.
+                // closed region at its point. A new plan has no sketch plane until one is set.
+                if (aacPlan.SketchPlane == null)
+                    aacPlan.SketchPlane = SketchPlane.Create(doc, aacPlan.GenLevel.Id);
                 foreach (CurveElement curve in curves)
                 {
                     doc.Create.NewAreaBoundaryLine(aacPlan.SketchPlane, curve.GeometryCurve, aacPlan);

@@ -59,9 +59,8 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                 }
                 else
                 {
-                    // Areas without stored data all share the empty-string key, so a second such
-                    // area makes Add throw.
-                    values.Add(xml == null? string.Empty : xml, kvp.Value);
+                    // Areas without stored data all share the empty-string key; the last one is kept.
+                    values[xml == null? string.Empty : xml] = kvp.Value;
                 }
             }
             param = values;
