@@ -129,13 +129,13 @@ namespace Autodesk.Revit.DB
 
     public class SketchPlane : Element
     {
-        internal SketchPlane(Document document, ElementId ownerViewId) : base(document, ownerViewId)
+        private SketchPlane(Document document) : base(document)
         {
         }
 
         public static SketchPlane Create(Document document, ElementId levelId)
         {
-            return new SketchPlane(document, null);
+            return new SketchPlane(document);
         }
     }
 
