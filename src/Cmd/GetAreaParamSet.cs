@@ -46,7 +46,7 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         public Status Set(out Dictionary<Element, IEnumerable<Parameter>> param)
         {
 
-            Dictionary<Element, IEnumerable<Parameter>> __param = new Dictionary<Element, IEnumerable<Parameter>>();
+            Dictionary<Element, IEnumerable<Parameter>> values = new Dictionary<Element, IEnumerable<Parameter>>();
 
             foreach (KeyValuePair<string, Autodesk.Revit.DB.Area> pair in this.areas)
             {
@@ -55,43 +55,43 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
 
                     // This list is added to the result unchanged. The Revit parameters are written
                     // directly by the setters below rather than collected here.
-                    IEnumerable<Parameter> __areaParam = new List<Parameter>() { };
+                    IEnumerable<Parameter> areaParams = new List<Parameter>() { };
                     // The parameters are read once per area and shared by every setter for that
                     // area. Each setter searches this sequence again by shared-parameter GUID.
-                    IEnumerable<Autodesk.Revit.DB.Parameter> __param_revit = ((Element) pair.Value).Parameters.Cast<Autodesk.Revit.DB.Parameter>();
+                    IEnumerable<Autodesk.Revit.DB.Parameter> revitParams = pair.Value.Parameters.Cast<Autodesk.Revit.DB.Parameter>();
 
                     XDocument xdoc = XDocument.Parse(pair.Key);
                     // Any project type other than these three still gets an entry in the result,
                     // but no parameter is written for it.
                     if (this.project.ProjectType == ProjectType.Residential)
                     {
-                        this.SetUsageCode(__param_revit, xdoc);
-                        this.SetPrevCode(__param_revit, xdoc);
-                        this.SetHeight(__param_revit, xdoc);
-                        this.SetHeter(__param_revit, xdoc);
-                        this.SetApartmentNumber(__param_revit, xdoc);
-                        this.SetAreaIdNum(__param_revit, xdoc);
+                        this.SetUsageCode(revitParams, xdoc);
+                        this.SetPrevCode(revitParams, xdoc);
+                        this.SetHeight(revitParams, xdoc);
+                        this.SetHeter(revitParams, xdoc);
+                        this.SetApartmentNumber(revitParams, xdoc);
+                        this.SetAreaIdNum(revitParams, xdoc);
                     }
                     else if (this.project.ProjectType == ProjectType.Industral)
                     {
-                        this.SetUsageCode(__param_revit, xdoc);
-                        this.SetPrevCode(__param_revit, xdoc);
+                        this.SetUsageCode(revitParams, xdoc);
+                        this.SetPrevCode(revitParams, xdoc);
                         // Industrial projects read the Height1 element, while residential projects
                         // read Height. Both write the same shared parameter.
-                        this.SetHeight1(__param_revit, xdoc);
-                        this.SetNumberId(__param_revit, xdoc);
+                        this.SetHeight1(revitParams, xdoc);
+                        this.SetNumberId(revitParams, xdoc);
                     }
                     else if (this.project.ProjectType == ProjectType.Project)
                     {
-                        this.SetUsageCode(__param_revit, xdoc);
-                        this.SetPrevCode(__param_revit, xdoc);  
+                        this.SetUsageCode(revitParams, xdoc);
+                        this.SetPrevCode(revitParams, xdoc);  
                     }
                     // Dictionary.Add throws if the same Revit area appears under two keys. The
                     // keys are unique, but the values need not be.
-                    __param.Add(pair.Value, __areaParam);
+                    values.Add(pair.Value, areaParams);
                 }
             }
-            param = __param;
+            param = values;
             return Status.Run();
         }
 
@@ -192,7 +192,7 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                     shareParam.Set(number);
                 }
                 // Only a parameter that is not shared and has this built-in id is matched here.
-                Autodesk.Revit.DB.Parameter freeParam = pi.FirstOrDefault(e => !e.IsShared && e.Id.IntegerValue == -1006901); //Number
+                Autodesk.Revit.DB.Parameter freeParam = pi.FirstOrDefault(e => !e.IsShared && e.Id.IntegerValue == (int)BuiltInParameter.ROOM_NUMBER);
                 freeParam?.Set(xel.Value);
             }
         }
