@@ -84,10 +84,10 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         {
             if (node.Name == "ProjName" && !string.IsNullOrEmpty(node.InnerText))
             {
-                var paramSetSget = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.ProjectName.Guid);
-                if (paramSetSget != null)
+                var param = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.ProjectName.Guid);
+                if (param != null)
                 {
-                    paramSetSget.Value = node.InnerText;
+                    param.Value = node.InnerText;
                 }
             }
         }
@@ -96,10 +96,10 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         {
             if (node.Name == "LotArea" && !string.IsNullOrEmpty(node.InnerText))
             {
-                var paramSetSget = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.SiteArea.Guid);
-                if (paramSetSget != null)
+                var param = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.SiteArea.Guid);
+                if (param != null)
                 {
-                    paramSetSget.Value = node.InnerText;
+                    param.Value = node.InnerText;
                 }
             }
         }
@@ -112,10 +112,10 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         {
             if (node.Name == "Elevation" && !string.IsNullOrEmpty(node.InnerText))
             {
-                var paramSetSget = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.OldAltitude0Level.Guid);
-                if (paramSetSget != null)
+                var param = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.OldAltitude0Level.Guid);
+                if (param != null)
                 {
-                    paramSetSget.Value = node.InnerText;
+                    param.Value = node.InnerText;
                 }
             }
         }
@@ -124,10 +124,10 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         {
             if (node.Name == "BuildingHeight" && !string.IsNullOrEmpty(node.InnerText))
             {
-                var paramSetSget = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.HeightBuilding.Guid);
-                if (paramSetSget != null)
+                var param = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.HeightBuilding.Guid);
+                if (param != null)
                 {
-                    paramSetSget.Value = node.InnerText;
+                    param.Value = node.InnerText;
                 }
             }
         }
@@ -136,10 +136,10 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         {
             if (node.Name == "CoordinateX" && !string.IsNullOrEmpty(node.InnerText))
             {
-                var paramSetSget = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.OldX.Guid);
-                if (paramSetSget != null)
+                var param = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.OldX.Guid);
+                if (param != null)
                 {
-                    paramSetSget.Value = node.InnerText;
+                    param.Value = node.InnerText;
                 }
             }
         }
@@ -148,10 +148,10 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         {
             if (node.Name == "CoordinateY" && !string.IsNullOrEmpty(node.InnerText))
             {
-                var paramSetSget = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.OldY.Guid);
-                if (paramSetSget != null)
+                var param = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.OldY.Guid);
+                if (param != null)
                 {
-                    paramSetSget.Value = node.InnerText;
+                    param.Value = node.InnerText;
                 }
             }
         }
@@ -160,20 +160,20 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         {
             if (node.Name == "Date" && !string.IsNullOrEmpty(node.InnerText))
             {
-                var paramSetSget = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.DateStart.Guid);
-                if (paramSetSget != null)
+                var param = paramSet.Parameters.FirstOrDefault(e => e.Guid == ListOfParameters.Get.DateStart.Guid);
+                if (param != null)
                 {
                     // TryParse uses the current culture, so the same text can parse differently or
                     // not at all on other machines. A parsed date is rewritten as a culture short
                     // date, for example "2021-03-05" becomes "05.03.2021" under a Russian locale.
                     if (System.DateTime.TryParse(node.InnerText, out System.DateTime d))
                     {
-                        paramSetSget.Value = d.ToShortDateString(); 
+                        param.Value = d.ToShortDateString(); 
                     }
                     else
                     {
                         // Text that cannot be parsed is kept as it is rather than dropped.
-                        paramSetSget.Value = node.InnerText;
+                        param.Value = node.InnerText;
                     }
                 }
             }

@@ -51,7 +51,7 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                     this.SetFloorName(this.project.SetViewParams, node);
                     this.SetFloorNum(this.project.SetViewParams, node);
                     this.SetHeight(this.project.SetViewParams, node);
-                    this.SetHeightAbc(this.project.SetViewParams, node);
+                    this.SetHeightAbs(this.project.SetViewParams, node);
                     this.SetX(this.project.SetViewParams, node);
                     this.SetY(this.project.SetViewParams, node);
                 }
@@ -200,7 +200,7 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         /// The absolute height element is named HeightAbs, and its value goes to the zero-level
         /// altitude parameter.
         /// </summary>
-        private void SetHeightAbc(ViewPlanBaseParamSet paramSet, XmlNode node)
+        private void SetHeightAbs(ViewPlanBaseParamSet paramSet, XmlNode node)
         {
             if (node.Name == "HeightAbs" && !string.IsNullOrEmpty(node.InnerText))
             {
