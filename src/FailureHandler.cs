@@ -37,11 +37,11 @@ namespace Zenvavan.TalvaVel.Tools.Import
 
                 try
                 {
-                    FailureSeverity worstWarning = f.GetSeverity();
-                    ErrorSeverity = worstWarning.ToString();
+                    FailureSeverity severity = f.GetSeverity();
+                    ErrorSeverity = severity.ToString();
                     // Errors and document corruption are not resolved here, so the whole
                     // transaction is undone.
-                    if (worstWarning == FailureSeverity.Warning)
+                    if (severity == FailureSeverity.Warning)
                         failuresAccessor.DeleteWarning(f);
                     else
                         return FailureProcessingResult.ProceedWithRollBack;

@@ -66,7 +66,7 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                 aacPlan.Name = name;
             }
             
-            ICollection<ElementId> eIds        = new FilteredElementCollector(doc, aacPlan.Id)
+            ICollection<ElementId> areaIds        = new FilteredElementCollector(doc, aacPlan.Id)
                                                 .OfClass(typeof(SpatialElement))
                                                 .OfCategory(BuiltInCategory.OST_Areas)
                                                 .ToElementIds();
@@ -75,12 +75,12 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                                                 .OfClass(typeof(CurveElement))
                                                 .OfCategory(BuiltInCategory.OST_AreaSchemeLines)
                                                 .ToElementIds();
-            if (eIds.Count() > 0 || curveIds.Count > 0)
+            if (areaIds.Count() > 0 || curveIds.Count > 0)
             {
                 List<ElementId> ids = new List<ElementId>();
-                if (eIds.Count() > 0)
+                if (areaIds.Count() > 0)
                 {
-                    ids.AddRange(eIds);
+                    ids.AddRange(areaIds);
                 }
                 if (curveIds.Count > 0)
                 {

@@ -35,10 +35,10 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
             Element scheme = areaSchemes.FirstOrDefault(e => e.Name == MyAppResource._aacPlan);
             if (scheme == null)
             {                
-                AreaScheme oreAreaScheme = areaSchemes.FirstOrDefault() as AreaScheme; //獲得默認的第一個面積方案
-                // A project always has at least one area scheme to copy; with none, oreAreaScheme
+                AreaScheme firstAreaScheme = areaSchemes.FirstOrDefault() as AreaScheme; //獲得默認的第一個面積方案
+                // A project always has at least one area scheme to copy; with none, firstAreaScheme
                 // is null and this throws.
-                ElementId id = ElementTransformUtils.CopyElement(doc, oreAreaScheme.Id, XYZ.Zero).FirstOrDefault();
+                ElementId id = ElementTransformUtils.CopyElement(doc, firstAreaScheme.Id, XYZ.Zero).FirstOrDefault();
                 param = doc.GetElement(id) as AreaScheme;
                 // Renaming right after the copy means later runs find this scheme instead of
                 // copying again.

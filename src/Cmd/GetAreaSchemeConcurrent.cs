@@ -27,7 +27,7 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
             Element ele = new FilteredElementCollector(doc)
                                     .OfClass(typeof(AreaScheme))
                                     .ToElements().FirstOrDefault(e => e.Name == "Gross Building");
-            param = ele == null ? null : ele as AreaScheme;
+            param = ele as AreaScheme;
             return Status.Run();
         }
         #endregion

@@ -45,7 +45,6 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
         public Status Set(out TypicalFloor param)
         {
             param = null;
-            Dictionary<Element, IEnumerable<Zenvavan.TalvaVel.Tools.Model.Parameter.Parameter>> dictionary = new Dictionary<Element, IEnumerable<Zenvavan.TalvaVel.Tools.Model.Parameter.Parameter>>();
             XDocument xd = XDocument.Parse(xml);
             // The element is absent for plans that are not typical floors; null-propagation turns
             // that into a skipped branch.

@@ -41,19 +41,19 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                 {
                     XmlDocument xdoc = new XmlDocument();
                     xdoc.LoadXml(xml);
-                    XmlNode xnode = xdoc.CreateNode(XmlNodeType.Element, "AreaName", null);
+                    XmlNode xnodeName = xdoc.CreateNode(XmlNodeType.Element, "AreaName", null);
                     // Appending name, number and id makes the key differ per area even when two
                     // areas hold the same stored XML.
-                    xnode.InnerText = kvp.Key.get_Parameter(BuiltInParameter.ROOM_NAME).AsString();
-                    xdoc.DocumentElement.AppendChild(xnode);
+                    xnodeName.InnerText = kvp.Key.get_Parameter(BuiltInParameter.ROOM_NAME).AsString();
+                    xdoc.DocumentElement.AppendChild(xnodeName);
 
-                    XmlNode xnodename = xdoc.CreateNode(XmlNodeType.Element, "AreaNumber", null);
-                    xnodename.InnerText = kvp.Key.get_Parameter(BuiltInParameter.ROOM_NUMBER).AsString();                    
-                    xdoc.DocumentElement.AppendChild(xnodename);
+                    XmlNode xnodeNumber = xdoc.CreateNode(XmlNodeType.Element, "AreaNumber", null);
+                    xnodeNumber.InnerText = kvp.Key.get_Parameter(BuiltInParameter.ROOM_NUMBER).AsString();                    
+                    xdoc.DocumentElement.AppendChild(xnodeNumber);
 
-                    XmlNode xnodeid = xdoc.CreateNode(XmlNodeType.Element, "AreaId", null);
-                    xnodeid.InnerText = kvp.Key.Id.IntegerValue.ToString();
-                    xdoc.DocumentElement.AppendChild(xnodeid);
+                    XmlNode xnodeId = xdoc.CreateNode(XmlNodeType.Element, "AreaId", null);
+                    xnodeId.InnerText = kvp.Key.Id.IntegerValue.ToString();
+                    xdoc.DocumentElement.AppendChild(xnodeId);
 
                     values.Add(xdoc.OuterXml, kvp.Value);
                 }
