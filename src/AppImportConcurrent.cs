@@ -88,13 +88,13 @@ namespace Zenvavan.TalvaVel.Tools.Import
                             return;
                         }
 
-                        IEnumerable<ViewPlan> _viewsPlan;
-                        pool.RunOperation(new GetAreaPlans(docs.Doc), out _viewsPlan);
+                        IEnumerable<ViewPlan> allAreaPlans;
+                        pool.RunOperation(new GetAreaPlans(docs.Doc), out allAreaPlans);
 
                         // Only plans carrying an entity whose schema has the field TCAD_REV_AArea
                         // are imported. This query is lazy, so it is evaluated again, with fresh
                         // Schema lookups, on every Count and foreach below.
-                        var viewsPlan = _viewsPlan.Where(e =>
+                        var viewsPlan = allAreaPlans.Where(e =>
                         {
                             foreach (Guid guidSchema in e.GetEntitySchemaGuids())
                             {
@@ -115,7 +115,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                         // used for the project, the views and the areas. data.ProjectType must be
                         // set before SetParameterIntoProject reads it.
                         pool.RunOperation(new GetEntityDataFromElement(docs.Doc, areaScheme), out xml).RunOperation(new GetProjectParamSet(docs.Doc, xml), out ProjectBaseParamSet project).
-                            RunOperation(poo1 =>
+                            RunOperation(projectTypeCmd =>
                             {
                                 data.ProjectType = project.ProjectType;
                             });
@@ -148,7 +148,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                             tr.SetFailureHandlingOptions(failureHandlingOptions);
                             tr.Start();
 
-                            List<string> stringList = new List<string>();
+                            List<string> listProjectError = new List<string>();
 
                             // A parameter that fails is only recorded by name, once, and the
                             // import goes on. The names are reported together at the end.
@@ -156,8 +156,8 @@ namespace Zenvavan.TalvaVel.Tools.Import
                             {
                                 if (param.Set(docs.Doc.ProjectInformation) == false)
                                 {
-                                    if (stringList.Contains(param.Name) == false)
-                                        stringList.Add(param.Name);
+                                    if (listProjectError.Contains(param.Name) == false)
+                                        listProjectError.Add(param.Name);
                                 }
                             }
 
@@ -165,23 +165,23 @@ namespace Zenvavan.TalvaVel.Tools.Import
                             // filtered ones, and each new copy's name is added at the end of its
                             // loop pass. CreateCopyAreaPlan therefore sees every name already
                             // taken, including copies made earlier in this run.
-                            List<string> namesAllAreaPlans = _viewsPlan.Select(e => e.Name).ToList();
+                            List<string> namesAllAreaPlans = allAreaPlans.Select(e => e.Name).ToList();
 
                             Dictionary<Element, Autodesk.Revit.DB.Area> areas = new Dictionary<Element, Autodesk.Revit.DB.Area>();
 
                             // This maps each source plan to its copy. Typical-floor ids and sheet
                             // viewports are translated through it later.
-                            Dictionary<ViewPlan, ViewPlan> proectionViewPlan = new Dictionary<ViewPlan, ViewPlan>();
+                            Dictionary<ViewPlan, ViewPlan> planCopies = new Dictionary<ViewPlan, ViewPlan>();
 
-                            List<TypicalFloor> tips = new List<TypicalFloor>();
+                            List<TypicalFloor> typicalFloors = new List<TypicalFloor>();
 
                             // Plans are processed from the lowest view origin upward, so copies
                             // are created and named in elevation order.
-                            var _plans = viewsPlan.OrderBy(e => e.Origin.Z);
+                            var sortedPlans = viewsPlan.OrderBy(e => e.Origin.Z);
 
-                            List<string> listPlaneError = new List<string>();
+                            List<string> listPlanError = new List<string>();
 
-                            foreach (ViewPlan plan in _plans)
+                            foreach (ViewPlan plan in sortedPlans)
                             {
                                 DataView dataView;
                                 pool.RunOperation(new GetDataView(plan), out dataView);
@@ -195,8 +195,8 @@ namespace Zenvavan.TalvaVel.Tools.Import
 
                                 // работа с соответсвиями (присваивание имени d)
 
-                                string data1;
-                                pool.RunOperation(new GetEntityDataFromElement(docs.Doc, plan), out data1).                            // получаем матчи для родительского плана
+                                string planXml;
+                                pool.RunOperation(new GetEntityDataFromElement(docs.Doc, plan), out planXml).                            // получаем матчи для родительского плана
                                     RunOperation(new CreateCopyAreaPlan(docs.Doc, plan, areaSchemeNew, namesAllAreaPlans), out ViewPlan aacPlan).     // работа с формированием копирта типового этажа
                                      RunOperation(baseGroupCmd =>     //сбор данных об использованных схемах и назначение к определенной группе.
                                      {
@@ -230,33 +230,33 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                              SetTemplateIdsToFloor(docs.Doc, data, aacPlan);
                                          }
                                      }).
-                                        RunOperation(new GetViewTipFloors(docs.Doc, data1, project, plan, _plans), out TypicalFloor tip).
+                                        RunOperation(new GetViewTipFloors(docs.Doc, planXml, project, plan, sortedPlans), out TypicalFloor typicalFloor).
                                         RunOperation(typsCmd =>   // работа с имени этажей, высот и списка полниных этажей
                                         {
                                             // GetViewTipFloors may return null for a plan that is
                                             // not part of a typical floor. Only non-null results
                                             // are collected, and they are resolved after every
                                             // plan has a copy.
-                                            if (tip != null)
-                                                tips.Add(tip);
+                                            if (typicalFloor != null)
+                                                typicalFloors.Add(typicalFloor);
 
                                         }).
-                                        RunOperation(poo3 =>
+                                        RunOperation(planCopiesCmd =>
                                         {
                                             namesAllAreaPlans.Add(aacPlan.Name);
 
-                                            proectionViewPlan.Add(plan, aacPlan);
+                                            planCopies.Add(plan, aacPlan);
                                         }).
 
-                                         RunOperation(new GetViewParamSet(docs.Doc, data1, project)).
-                                        RunOperation(poo4 =>                                                        //добавление системных параметров и отметка о первом запуске этажа
+                                         RunOperation(new GetViewParamSet(docs.Doc, planXml, project)).
+                                        RunOperation(viewParamsCmd =>                                                        //добавление системных параметров и отметка о первом запуске этажа
                                         {
                                             foreach (Parameter param in project.SetViewParams.Parameters)
                                             {
                                                 if (param.Set(aacPlan) == false)
                                                 {
-                                                    if (listPlaneError.Contains(param.Name) == false)
-                                                        listPlaneError.Add(param.Name);
+                                                    if (listPlanError.Contains(param.Name) == false)
+                                                        listPlanError.Add(param.Name);
                                                 }
                                             }
 
@@ -300,70 +300,70 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                     // not the ids of the source plans.
                                     data.TypicalFloors = new List<TypicalFloor>();
 
-                                    foreach (var tip in tips)
+                                    foreach (var typicalFloor in typicalFloors)
                                     {
-                                        var parent = proectionViewPlan.
-                                            FirstOrDefault(e => e.Key.Id.IntegerValue == tip.ParentId).Value;
+                                        var parent = planCopies.
+                                            FirstOrDefault(e => e.Key.Id.IntegerValue == typicalFloor.ParentId).Value;
 
-                                        var aacTip = new List<ViewPlan>();
+                                        var aacTypicals = new List<ViewPlan>();
 
-                                        foreach (var id in tip.TypicalIds)
+                                        foreach (var id in typicalFloor.TypicalIds)
                                         {
                                             // Wrapping the pair in Nullable lets FirstOrDefault
                                             // return null when nothing matches, instead of a
                                             // default pair. HasValue is therefore true only when
                                             // this typical id has a copy.
-                                            if (proectionViewPlan.
+                                            if (planCopies.
                                                 Where(e => e.Key.Id.IntegerValue == id).
                                                 Select(e => new System.Nullable<KeyValuePair<ViewPlan, ViewPlan>>(e)).
                                                 FirstOrDefault().HasValue == true)
-                                                aacTip.Add(proectionViewPlan.
+                                                aacTypicals.Add(planCopies.
                                                     FirstOrDefault(e => e.Key.Id.IntegerValue == id).Value);
                                         }
                                         // A typical floor is recorded only if at least one of its
                                         // typical plans was copied.
-                                        if (aacTip.Count > 0)
+                                        if (aacTypicals.Count > 0)
                                         {
                                             data.TypicalFloors.Add(new TypicalFloor()
                                             {
                                                 ParentId = parent.Id.IntegerValue,
-                                                TypicalIds = aacTip.Select(e => e.Id.IntegerValue).ToList(),
+                                                TypicalIds = aacTypicals.Select(e => e.Id.IntegerValue).ToList(),
                                             });
 
                                             parentCmd.RunOperation(typsCmd =>
                                             {
                                                 //назначение Cash_ListTypicalLevels. Фиксация высот полных этажей.
-                                                List<ViewPlan> aacTips = new List<ViewPlan>();
-                                                aacTips.AddRange(aacTip);
-                                                aacTips.Add(parent);
+                                                List<ViewPlan> aacFloors = new List<ViewPlan>();
+                                                aacFloors.AddRange(aacTypicals);
+                                                aacFloors.Add(parent);
 
                                                 // The parent is listed together with its typical
                                                 // copies, sorted by view origin height. Names are
                                                 // joined with commas and the trailing comma is cut,
                                                 // for example "F2,F3,F4".
-                                                List<ViewPlan> vPPlans = aacTips.OrderBy(e => e.Origin.Z).ToList();
+                                                List<ViewPlan> sortedFloors = aacFloors.OrderBy(e => e.Origin.Z).ToList();
 
                                                 string names = string.Empty;
-                                                foreach (ViewPlan e in vPPlans)
+                                                foreach (ViewPlan e in sortedFloors)
                                                     names += e.Name + ",";
                                                 names = names.Substring(0, names.Length - 1);
 
                                                 string namesLevel = string.Empty;
-                                                foreach (Level e in vPPlans.Select(e => e.GenLevel))
+                                                foreach (Level e in sortedFloors.Select(e => e.GenLevel))
                                                 {
-                                                    double dd = Util.FootToMm(e.Elevation / 1000);
+                                                    double elevation = Util.FootToMm(e.Elevation / 1000);
                                                     // Values within 0.000001 of zero are written as
                                                     // "0.00", so no negative zero appears. The decimal
                                                     // comma is replaced by a dot so the value does not
                                                     // depend on culture.
-                                                    string dString = (dd > -0.000001 && dd < 0.000001) ? "0.00" : dd.ToString("N2").Replace(',', '.');
+                                                    string elevationText = (elevation > -0.000001 && elevation < 0.000001) ? "0.00" : elevation.ToString("N2").Replace(',', '.');
 
                                                     // One trailing zero is dropped: "3.50" becomes
                                                     // "3.5", "0.00" becomes "0.0", and "3.25" is kept as
                                                     // it is.
-                                                    dString = dString.Last() == '0' ? dString.Substring(0, dString.Length - 1) : dString;
+                                                    elevationText = elevationText.Last() == '0' ? elevationText.Substring(0, elevationText.Length - 1) : elevationText;
 
-                                                    namesLevel += dString + ",";
+                                                    namesLevel += elevationText + ",";
                                                 }
                                                 namesLevel = namesLevel.Substring(0, namesLevel.Length - 1);
 
@@ -421,7 +421,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                 })).
                                 RunOperation(new GetXmlDicAndAreas(docs.Doc, pool, areas), out newAreas).
                                 RunOperation(new GetAreaParamSet(docs.Doc, newAreas, project), out newDataAreas).
-                                RunOperation(new Action<IOperator>(poo6 =>
+                                RunOperation(new Action<IOperator>(sheetCmd =>
                                 {
                                     // A sheet is recreated only when every viewport on it shows an
                                     // imported source plan. Sheets without viewports, or with any
@@ -430,7 +430,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                         OfClass(typeof(ViewSheet)).Cast<ViewSheet>().ToList();
 
 
-                                    var concurentPlanIds = proectionViewPlan.Keys.Select(e => e.Id);
+                                    var concurrentPlanIds = planCopies.Keys.Select(e => e.Id);
 
                                     foreach (var sheet in sheetAll)
                                     {
@@ -439,54 +439,54 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                         {
                                             var ports = ids.Select(e => docs.Doc.GetElement(e) as Viewport);
                                             if (ports.Count() > 0)
-                                                if (ports.Where(e => concurentPlanIds.Contains(e.ViewId)).Count() == ports.Count())
+                                                if (ports.Where(e => concurrentPlanIds.Contains(e.ViewId)).Count() == ports.Count())
                                                 {
-                                                    var vPortsViewId = ports.Where(e => concurentPlanIds.Contains(e.ViewId));
+                                                    var concurrentPorts = ports.Where(e => concurrentPlanIds.Contains(e.ViewId));
 
-                                                    var vports = vPortsViewId.Select(e => e.ViewId);
+                                                    var viewIds = concurrentPorts.Select(e => e.ViewId);
 
                                                     // The source views placed on the sheet are
                                                     // translated into their copies through the plan map.
-                                                    IEnumerable<ViewPlan> vps =
-                                                        proectionViewPlan.
-                                                        Where(e => vports.Contains(e.Key.Id)).
+                                                    IEnumerable<ViewPlan> aacPlans =
+                                                        planCopies.
+                                                        Where(e => viewIds.Contains(e.Key.Id)).
                                                         Select(e => e.Value);
 
-                                                    IEnumerable<Item> avalablePlans;
-                                                    poo6.RunOperation(new GetAvalableAacPlans(docs.Doc, vps, data), out avalablePlans).RunOperation(_poo =>
+                                                    IEnumerable<Item> availablePlans;
+                                                    sheetCmd.RunOperation(new GetAvalableAacPlans(docs.Doc, aacPlans, data), out availablePlans).RunOperation(selectCmd =>
                                                      {
-                                                         foreach (var item in avalablePlans)
+                                                         foreach (var item in availablePlans)
                                                          {
                                                              // Every available plan is marked as selected so that
                                                              // CreateViewSheet places all of them. The new sheet
                                                              // takes the old sheet's name with the prefix "AAC_".
                                                              item.IsSelect = true;
                                                          }
-                                                     }).RunOperation(new CreateViewSheet(docs.Doc, data, pool, avalablePlans, "AAC_" + sheet.Name), out ViewSheet viewSheet);
+                                                     }).RunOperation(new CreateViewSheet(docs.Doc, data, pool, availablePlans, "AAC_" + sheet.Name), out ViewSheet viewSheet);
 
                                                 }
                                         }
                                     }
                                 })).
                                   RunOperation(new SetDataArea(docs.Doc, data)).
-                                  RunOperation(mess =>
+                                  RunOperation(messageCmd =>
                                   {
                                       Messenger.Default.Send(docs, UpdateType.Cost);
 
-                                      if (stringList.Count > 0)
+                                      if (listProjectError.Count > 0)
                                       {
                                           string textMess = string.Empty;
-                                          stringList.ForEach(e => textMess += e + ", ");
+                                          listProjectError.ForEach(e => textMess += e + ", ");
                                           // Names are joined with ", " and the trailing separator
                                           // is cut before they are inserted into the message.
                                           MessageBox.Show(string.Format("Project Information informs: " +
                                               MyAppResource.parameterValueNotPossible, textMess.Substring(0, textMess.Length - 2)), MyAppResource.attention);
                                       }
 
-                                      if (listPlaneError.Count > 0)
+                                      if (listPlanError.Count > 0)
                                       {
                                           string textMess2 = string.Empty;
-                                          listPlaneError.ForEach(e => textMess2 += e + ", ");
+                                          listPlanError.ForEach(e => textMess2 += e + ", ");
                                           MessageBox.Show(string.Format("Area Plan informs: " +
                                               MyAppResource.parameterValueNotPossible, textMess2.Substring(0, textMess2.Length - 2)), MyAppResource.attention);
                                       }
