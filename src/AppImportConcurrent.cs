@@ -294,7 +294,7 @@ namespace Zenvavan.TalvaVel.Tools.Import
                             Dictionary<Element, IEnumerable<Parameter>> newDataAreas;
 
                             pool.
-                                RunOperation(new Action<IOperator>(parentCmd =>
+                                RunOperation(parentCmd =>
                                 {
                                     // Typical floors are stored again using the ids of the copies,
                                     // not the ids of the source plans.
@@ -309,14 +309,8 @@ namespace Zenvavan.TalvaVel.Tools.Import
 
                                         foreach (var id in typicalFloor.TypicalIds)
                                         {
-                                            // Wrapping the pair in Nullable lets FirstOrDefault
-                                            // return null when nothing matches, instead of a
-                                            // default pair. HasValue is therefore true only when
-                                            // this typical id has a copy.
-                                            if (planCopies.
-                                                Where(e => e.Key.Id.IntegerValue == id).
-                                                Select(e => new System.Nullable<KeyValuePair<ViewPlan, ViewPlan>>(e)).
-                                                FirstOrDefault().HasValue == true)
+                                            // Only a typical id that has a copy is added.
+                                            if (planCopies.Any(e => e.Key.Id.IntegerValue == id))
                                                 aacTypicals.Add(planCopies.
                                                     FirstOrDefault(e => e.Key.Id.IntegerValue == id).Value);
                                         }
@@ -418,10 +412,10 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                             });
                                         }
                                     }
-                                })).
+                                }).
                                 RunOperation(new GetXmlDicAndAreas(docs.Doc, pool, areas), out newAreas).
                                 RunOperation(new GetAreaParamSet(docs.Doc, newAreas, project), out newDataAreas).
-                                RunOperation(new Action<IOperator>(sheetCmd =>
+                                RunOperation(sheetCmd =>
                                 {
                                     // A sheet is recreated only when every viewport on it shows an
                                     // imported source plan. Sheets without viewports, or with any
@@ -462,12 +456,12 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                                              // takes the old sheet's name with the prefix "AAC_".
                                                              item.IsSelect = true;
                                                          }
-                                                     }).RunOperation(new CreateViewSheet(docs.Doc, data, pool, availablePlans, "AAC_" + sheet.Name), out ViewSheet viewSheet);
+                                                     }).RunOperation(new CreateViewSheet(docs.Doc, data, pool, availablePlans, "AAC_" + sheet.Name), out ViewSheet _);
 
                                                 }
                                         }
                                     }
-                                })).
+                                }).
                                   RunOperation(new SetDataArea(docs.Doc, data)).
                                   RunOperation(messageCmd =>
                                   {
@@ -517,12 +511,9 @@ namespace Zenvavan.TalvaVel.Tools.Import
         {
             if (data.TemplateIdsFloorPlan != null && data.TemplateIdsFloorPlan.ContainsKey(floor.AreaScheme.Id.IntegerValue))
             {
-                if (data.TemplateIdsFloorPlan.ContainsKey(floor.AreaScheme.Id.IntegerValue))
-                {
-                    View tempView;
-                    if ((tempView = doc.GetElement(new ElementId(data.TemplateIdsFloorPlan[floor.AreaScheme.Id.IntegerValue])) as View) != null)
-                        floor.ViewTemplateId = tempView.Id;
-                }
+                View tempView;
+                if ((tempView = doc.GetElement(new ElementId(data.TemplateIdsFloorPlan[floor.AreaScheme.Id.IntegerValue])) as View) != null)
+                    floor.ViewTemplateId = tempView.Id;
             }
             else
             {
