@@ -310,9 +310,9 @@ namespace Zenvavan.TalvaVel.Tools.Import
                                         foreach (var id in typicalFloor.TypicalIds)
                                         {
                                             // Only a typical id that has a copy is added.
-                                            if (planCopies.Any(e => e.Key.Id.IntegerValue == id))
-                                                aacTypicals.Add(planCopies.
-                                                    FirstOrDefault(e => e.Key.Id.IntegerValue == id).Value);
+                                            ViewPlan copy = planCopies.FirstOrDefault(e => e.Key.Id.IntegerValue == id).Value;
+                                            if (copy != null)
+                                                aacTypicals.Add(copy);
                                         }
                                         // A typical floor is recorded only if at least one of its
                                         // typical plans was copied.

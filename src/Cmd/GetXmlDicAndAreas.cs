@@ -60,7 +60,7 @@ namespace Zenvavan.TalvaVel.Tools.Import.Cmd
                 else
                 {
                     // Areas without stored data all share the empty-string key; the last one is kept.
-                    values[xml == null? string.Empty : xml] = kvp.Value;
+                    values[string.Empty] = kvp.Value;
                 }
             }
             param = values;
